@@ -16,11 +16,11 @@ namespace CRViewer.Tests
             + "<Area><Section><Text>Notes</Text><Chart Title=\"Later\" Subtitle=\"Sub\" Footnote=\"Foot\"/></Section></Area></Report>";
 
         /// <summary>
-        /// The text that the viewer's preview shows.
+        /// The text that the viewer's preview shows, with Unix line ends.
         /// </summary>
         private static string Preview(Form1 form)
         {
-            return form.Controls["crystalReportViewer1"].Controls[0].Text;
+            return form.Controls["crystalReportViewer1"].Controls[0].Text.Replace("\r", "");
         }
 
         private static string[] Boxes(Form1 form)
@@ -70,7 +70,7 @@ namespace CRViewer.Tests
             using (Form1 form = ShownForm())
             {
                 Assert.Equal(new string[] { "Sales by User", "Line chart of monthly totals", "Sample data" }, Boxes(form));
-                Assert.StartsWith("Sales by User\nLine chart of monthly totals\nSample data\n", Preview(form).Replace("\r", ""));
+                Assert.StartsWith("Sales by User\nLine chart of monthly totals\nSample data\n", Preview(form));
             }
         }
 
@@ -81,7 +81,7 @@ namespace CRViewer.Tests
             {
                 Assert.Equal(0, LoadReport(form, LaterChartReport));
                 Assert.Equal(new string[] { "Later", "Sub", "Foot" }, Boxes(form));
-                Assert.Equal("Intro\nNotes\nLater\nSub\nFoot\n", Preview(form).Replace("\r", ""));
+                Assert.Equal("Intro\nNotes\nLater\nSub\nFoot\n", Preview(form));
             }
         }
 
@@ -95,7 +95,7 @@ namespace CRViewer.Tests
                 form.Controls["titleTextBox"].Text = "Applied title";
                 ((Button) form.Controls["applyButton"]).PerformClick();
                 Assert.Equal(1, LoadReport(form, content));
-                Assert.Equal("Applied title\nLine chart of monthly totals\nSample data\nMonthly sales per user\n", Preview(form).Replace("\r", ""));
+                Assert.Equal("Applied title\nLine chart of monthly totals\nSample data\nMonthly sales per user\n", Preview(form));
             }
         }
 
@@ -108,7 +108,7 @@ namespace CRViewer.Tests
                 form.Controls["subtitleTextBox"].Text = "";
                 form.Controls["footnoteTextBox"].Text = "New footnote";
                 ((Button) form.Controls["applyButton"]).PerformClick();
-                Assert.StartsWith("New title\n\nNew footnote\n", Preview(form).Replace("\r", ""));
+                Assert.StartsWith("New title\n\nNew footnote\n", Preview(form));
             }
         }
 
