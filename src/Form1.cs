@@ -223,8 +223,9 @@ namespace CRViewer
 				subtitleTextBox.Text = chart.ChartStyle.TextOptions.Subtitle;
 				footnoteTextBox.Text = chart.ChartStyle.TextOptions.Footnote;
 			}
-            catch (System.Runtime.InteropServices.COMException)
+            catch (System.Runtime.InteropServices.COMException comException)
             {
+                MessageBox.Show("Error: the sample report could not be opened: " + comException.Message);
             }
         }
 
@@ -252,6 +253,7 @@ namespace CRViewer
 
 			try
 			{
+				reportClientDocument.Close();
 				reportClientDocument = new CrystalDecisions.ReportAppServer.ClientDoc.ReportClientDocument ();
 				reportClientDocument.Open(ref docName, 0);
                 
@@ -266,8 +268,11 @@ namespace CRViewer
 				reportClientDocument.ReportDefController.ReportObjectController.Modify((ISCRReportObject) this.chart, (ISCRReportObject) this.chart);
 				crystalReportViewer1.ReportSource = reportClientDocument;
 			}
-			catch (System.Runtime.InteropServices.COMException)
+			catch (System.Runtime.InteropServices.COMException comException)
 			{
+				// The chart still belongs to the earlier, closed report; Apply waits for another chart.
+				chart = null;
+				MessageBox.Show("Error: the sample report could not be opened: " + comException.Message);
 			}
 		}
 
@@ -284,6 +289,7 @@ namespace CRViewer
 
 			try
 			{
+				reportClientDocument.Close();
 				reportClientDocument = new CrystalDecisions.ReportAppServer.ClientDoc.ReportClientDocument ();
 				reportClientDocument.Open(ref docName, 0);
                 
@@ -332,8 +338,8 @@ namespace CRViewer
 		/// </summary>
 		private void applyButton_Click(object sender, System.EventArgs e)
 		{
-			// The chart is null until a report with a chart has loaded, so Apply does nothing
-			// before then.
+			// The chart is null until a report with a chart has loaded, and after the sample
+			// could not be reopened, so Apply does nothing then.
 			if (chart != null && reportClientDocument != null && crystalReportViewer1 != null)
 			{
 				chart.ChartStyle.TextOptions.Title = titleTextBox.Text;

@@ -55,5 +55,14 @@ namespace CrystalDecisions.ReportAppServer.ClientDoc
             }
             this.ReportDefinition = new ReportDefinition(this.StoredReport);
         }
+
+        /// <summary>
+        /// Closes the report on the server, dropping its stored report and the client's copy.
+        /// </summary>
+        public void Close()
+        {
+            this.StoredReport = null;
+            this.ReportDefinition = null;
+        }
     }
 }
