@@ -102,7 +102,7 @@ namespace CRViewer
             // 
             this.menuFileLoad.Index = 0;
             this.menuFileLoad.Text = "Load Report";
-            this.menuFileLoad.Click += new System.EventHandler(this.menuItem2_Click);
+            this.menuFileLoad.Click += new System.EventHandler(this.menuFileLoad_Click);
             // 
             // titleTextBox
             // 
@@ -229,7 +229,7 @@ namespace CRViewer
             }
         }
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void menuFileLoad_Click(object sender, System.EventArgs e)
 		{
 			OpenFileDialog openFileDialog1 = new OpenFileDialog();
 			openFileDialog1.Title = "Select a CR Report to Open...";
